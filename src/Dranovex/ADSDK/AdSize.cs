@@ -1,0 +1,15 @@
+namespace Dranovex.ADSDK
+{
+	/// <summary>
+	/// Banner ad size options.
+	/// </summary>
+	public enum AdSize
+	{
+		Banner,
+		MediumRectangle,
+		IABBanner,
+		Leaderboard,
+		SmartBanner
+
+	}
+}
