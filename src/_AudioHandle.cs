@@ -140,7 +140,7 @@ public class _AudioHandle : MonoBehaviour
         _audiosrc.Play();
         _ObjectPool._CallBack(_audiosrc.gameObject, _audiosrc.clip.length);
     }
-    public void _PlayBGM(bool isNormal)
+    public void _PlayBGM(bool isNormal = true)
     {
         if (isNormal)
         {
@@ -151,7 +151,7 @@ public class _AudioHandle : MonoBehaviour
             _audiosrc_GameBGM.Play();
         }
     }
-    public void _StopBGM(bool isNormal)
+    public void _StopBGM(bool isNormal = true)
     {
         if (isNormal)
         {

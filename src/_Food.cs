@@ -1,5 +1,4 @@
 using UnityEngine;
-using Tools;
 
 public class _Food : MonoBehaviour {
     Animator _anim;

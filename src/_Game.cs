@@ -63,7 +63,7 @@ public class _Game : _State {
     /// A type of 1 hides the pause button.
     /// </summary>
     public void _In(int type = 0) {
-        base._In();
+        base.Enter();
         _view._btn_Pause.gameObject.SetActive(type != 1);
 
         if (PlayerPrefs.GetInt("prefPassedGuide") < 1) {
@@ -133,7 +133,7 @@ public class _Game : _State {
         _Main.Stop(_guideRoutine);
 
         _AudioHandle._Instance._Die();
-        _play._Out();
+        _play.Exit();
         // Clearing the current state stops input and state handling during the death animation.
         // The wait takes the duration returned by _Died.
         _curState = null;

@@ -246,8 +246,8 @@ public class _Home : _State
     void _UnlockState()
     {
         var lastScore = PlayerPrefs.GetInt("prefTaskScore");
-        // Users of the WeiXin type earn double task points. For example, a score of 40 adds 80.
-        var addNum = (CalvoRoHandle.GetUserType() == UserType.WeiXin ? 2 : 1) * PlayerPrefs.GetInt("prefCurScore");
+        // Users of the Account type earn double task points. For example, a score of 40 adds 80.
+        var addNum = (CalvoRoHandle.GetUserType() == UserType.Account ? 2 : 1) * PlayerPrefs.GetInt("prefCurScore");
         PlayerPrefs.SetInt("prefTaskScore", lastScore + addNum);
         var index = PlayerPrefs.GetInt("prefTaskIndex");
 
@@ -566,7 +566,7 @@ public class _Home : _State
                     _view._btn_Dialog.onClick.RemoveAllListeners();
                 });
             }
-            else if (CalvoRoHandle.GetUserType() != UserType.WeiXin)
+            else if (CalvoRoHandle.GetUserType() != UserType.Account)
             {
                 // 不是微信匿名用户
                 _view._OnGuideChange(_LanguageHandle._GetGuideLoginText());

@@ -187,7 +187,7 @@ public sealed class _IAPDialog
         if (type == PropertyType.Role)
             return;
 
-        _tip.sprite = _LanguageHandle._GetSprite(type == PropertyType.Score ? "加分球文案" : "复活球文案");
+        _tip.sprite = _LanguageHandle._GetSprite(type == PropertyType.Boost ? "加分球文案" : "复活球文案");
         _tip.SetNativeSize();
 
         // The cast enum value is used as the index into the icon array, so the enum order must

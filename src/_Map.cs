@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.IO;
 using System;
-using Tools;
+using static Tools;
 
 public class _Map : MonoBehaviour, _IMapComponent, IGetBytes {
     public float _height;
@@ -13,7 +13,7 @@ public class _Map : MonoBehaviour, _IMapComponent, IGetBytes {
     /// do so before calling it.
     /// </summary>
     public byte[] _GetBytes() {
-        return Tools.Tools._ArrayJoint(BitConverter.GetBytes((short)Type), BitConverter.GetBytes(_height));
+        return Tools._ArrayJoint(BitConverter.GetBytes((short)Type), BitConverter.GetBytes(_height));
     }
     public void _ReadBytes(BinaryReader br) {
         _height = br.ReadSingle();

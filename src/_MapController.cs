@@ -150,7 +150,7 @@ public class _MapController {
 
         var type = (_MapComponentType)br.ReadUInt16();
 
-        go = _ObjectPool._Get("MapComponent/" + type);
+        go = _ObjectPool.Get("MapComponent/" + type);
 
         go.transform.SetParent(parent);
 

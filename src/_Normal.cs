@@ -100,7 +100,7 @@ public partial class _Normal : _State
     {
         // The current sub-state is set to home before base entry, so home is the one that starts.
         _curState = _home;
-        base._In();
+        base.Enter();
         // isHome is passed through to the home screen display.
         _home._ShowHome(isHome);
     }
@@ -206,7 +206,7 @@ public partial class _Normal : _State
         else
         {
             // When the ranking is closed, only a tip is shown and no close handler is added.
-            _Tip._Instance._dialogTip._Set(_LanguageHandle._GetUnOpeningRankingText());
+            _Tip._Instance._dialogTip._Set(_LanguageHandle._GetUnOpeningRankingText(), null, true);
         }
     }
     public void _OnCAPageClose()

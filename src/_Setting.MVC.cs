@@ -74,7 +74,7 @@ public partial class _Setting
                 ADSDK.BannerOnLoaded += ADSDK.BannerHide;
                 // The success tip shows only when the restored sku is the remove-ads item; other
                 // skus pass silently.
-                _Tip._Instance._dialogTip._Set(_LanguageHandle._GetRestoreSuccessText(), null);
+                _Tip._Instance._dialogTip._Set(_LanguageHandle._GetRestoreSuccessText(), null, true);
             }
         });
     }

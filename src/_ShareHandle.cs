@@ -55,7 +55,7 @@ public class _ShareHandle
 		_panel_score = _canvas.transform.Find("_panel_score");
 		_txt_score = Handel.GetComponentInChild<Text>(_panel_score, "_txt_score");
 		// Score text sits at a different position for Chinese than for other languages.
-		_txt_score.rectTransform.anchoredPosition = CalvoRoHandle.GetLanguage() == Language.Chinese ? new Vector2(98.8f, -150f) : new Vector2(0.6f, -89);
+		_txt_score.rectTransform.anchoredPosition = CalvoRoHandle.GetLanguage() == LanguageType.CHINESE ? new Vector2(98.8f, -150f) : new Vector2(0.6f, -89);
 		_score_table = Handel.GetComponentInChild<Image>(_panel_score, "Panel/Table");
 	}
 

@@ -16,12 +16,12 @@ public class _TouchHandle : MonoBehaviour,IPointerDownHandler,IPointerUpHandler,
         _OnTouchUp();
     }
     public void OnPointerDown(PointerEventData eventData) {
-        Tools.Tools.DoAction(_OnTouchDown);
+        Tools.DoAction(_OnTouchDown);
     }
     public void OnPointerUp(PointerEventData eventData) {
-        Tools.Tools.DoAction(_OnTouchUp);
+        Tools.DoAction(_OnTouchUp);
     }
     public void OnPointerExit(PointerEventData eventData) {
-        Tools.Tools.DoAction(_OnTouchExit);
+        Tools.DoAction(_OnTouchExit);
     }
 }

@@ -24,7 +24,7 @@ public class _UsePropertyDialog : _GameDialog
 	{
 		// The boost item has its own title. Every other type puts its localized name into the
 		// shared title format.
-		if (type == PropertyType.加速)
+		if (type == PropertyType.Boost)
 		{
 			_txt_Title.text = _LanguageHandle._GetUseBoostTitle();
 		}

@@ -7,7 +7,7 @@ public class _View
     public event Action _OnShow;
     public event Action _OnHide;
 
-    protected RectTransform rectTransform;
+    protected RectTransform _trf;
 
     /// <summary>
     /// _OnShow fires after activation and _OnHide fires before deactivation, so handlers see the
@@ -15,13 +15,13 @@ public class _View
     /// </summary>
     public virtual void _Show()
     {
-        rectTransform.gameObject.SetActive(true);
+        _trf.gameObject.SetActive(true);
         Tools.DoAction(_OnShow);
     }
 
     public virtual void _Hide()
     {
         Tools.DoAction(_OnHide);
-        rectTransform.gameObject.SetActive(false);
+        _trf.gameObject.SetActive(false);
     }
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Tools;
 using System.IO;
 
 namespace TransformChange {
@@ -10,9 +9,9 @@ namespace TransformChange {
             byte[] newBytes = base._GetBytes();
             // The count is stored as a short, so _ReadBytes must read it back with ReadInt16 at
             // this same position.
-            newBytes = Tools.Tools._ArrayJoint(newBytes, BitConverter.GetBytes((short)_运动列表.Length));
+            newBytes = Tools._ArrayJoint(newBytes, BitConverter.GetBytes((short)_运动列表.Length));
             for (int i = 0; i < _运动列表.Length; i++) {
-                newBytes = Tools.Tools._ArrayJoint(newBytes, _运动列表[i]._GetBytes());
+                newBytes = Tools._ArrayJoint(newBytes, _运动列表[i]._GetBytes());
             }
             return newBytes;
         }
@@ -50,7 +49,7 @@ namespace TransformChange {
         public class _Datafloat : _Data {
             public float _数据;
             public override byte[] _GetBytes() {
-                return Tools.Tools._ArrayJoint(base._GetBytes(), BitConverter.GetBytes(_数据));
+                return Tools._ArrayJoint(base._GetBytes(), BitConverter.GetBytes(_数据));
             }
             /// <summary>
             /// The base _Data fields come first, followed by four bytes for the float, matching the

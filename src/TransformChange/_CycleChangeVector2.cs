@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Tools;
 using System.IO;
 
 namespace TransformChange {
@@ -10,9 +9,9 @@ namespace TransformChange {
             byte[] newBytes = base._GetBytes();
             // The element count is written as a 16-bit value, so a list longer than 32767 entries
             // would not read back to its own length.
-            newBytes = Tools.Tools._ArrayJoint(newBytes, BitConverter.GetBytes((short)_运动列表.Length));
+            newBytes = Tools._ArrayJoint(newBytes, BitConverter.GetBytes((short)_运动列表.Length));
             for (int i = 0; i < _运动列表.Length; i++) {
-                newBytes = Tools.Tools._ArrayJoint(newBytes, _运动列表[i]._GetBytes());
+                newBytes = Tools._ArrayJoint(newBytes, _运动列表[i]._GetBytes());
             }
             return newBytes;
         }
@@ -43,7 +42,7 @@ namespace TransformChange {
         public class _DataVector2 : _Data {
             public Vector2 _数据;
             public override byte[] _GetBytes() {
-                return Tools.Tools._ArrayJoint(base._GetBytes(), Handel.GetBytes(_数据));
+                return Tools._ArrayJoint(base._GetBytes(), Handel.GetBytes(_数据));
             }
             public override void _ReadBytes(BinaryReader br) {
                 base._ReadBytes(br);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Tools;
 
 namespace TransformChange {
     public class _Position : _CycleChangeVector2, _IMapComponent {
@@ -10,7 +9,7 @@ namespace TransformChange {
         public override byte[] _GetBytes() {
             // The component type tag is placed in front of the cycle data so a loader can choose
             // which component to build.
-            return Tools.Tools._ArrayJoint(BitConverter.GetBytes((short)Type), base._GetBytes());
+            return Tools._ArrayJoint(BitConverter.GetBytes((short)Type), base._GetBytes());
         }
         protected override void _SetData(_Data data) {
             transform.localPosition = (data as _DataVector2)._数据;

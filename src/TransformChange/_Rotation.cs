@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Tools;
 
 namespace TransformChange {
     public class _Rotation : _CycleChangeFloat, _IMapComponent {
@@ -13,7 +12,7 @@ namespace TransformChange {
             get { return _MapComponentType.Rotation; }
         }
         public override byte[] _GetBytes() {
-            return Tools.Tools._ArrayJoint(BitConverter.GetBytes((short)Type), base._GetBytes());
+            return Tools._ArrayJoint(BitConverter.GetBytes((short)Type), base._GetBytes());
         }
 
         protected override void OnEnable() {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Tools;
 
 namespace TransformChange {
     public sealed class _Scale : _CycleChangeVector2 , _IMapComponent {
@@ -8,7 +7,7 @@ namespace TransformChange {
             get { return _MapComponentType.Scale; }
         }
         public override byte[] _GetBytes() {
-            return Tools.Tools._ArrayJoint(BitConverter.GetBytes((short)Type), base._GetBytes());
+            return Tools._ArrayJoint(BitConverter.GetBytes((short)Type), base._GetBytes());
         }
         protected override void _SetData(_Data data) {
             transform.localScale = (data as _DataVector2)._数据;

@@ -27,6 +27,8 @@ namespace Dranovex.CalvoRo
 	{
 		game1,
 		platform1,
+		DoubleGold,
+		Tip,
 	}
 
     public enum CAScreenOrientation
@@ -38,7 +40,7 @@ namespace Dranovex.CalvoRo
 	//分享的平台，顺序和安卓SDK文件相同
 	public enum SocialType
 	{
-		wechat, timeline, weibo, qq, qqzone, twitter, facebook, Other
+		wechat, timeline, weibo, qq, qqzone, twitter, facebook, Other, D
 	}
 	
 	public enum LanguageType

@@ -1,8 +1,8 @@
 using UnityEngine;
 
-public class TipManager
+public class _Tip
 {
-	private static TipManager _instance;
+	private static _Tip _instance;
 	public readonly _UsePropertyDialog _usePropertyDialog;
 	public readonly _BuyBackDialog _buyBackDialog;
 	public readonly _DialogTip _dialogTip;
@@ -11,7 +11,7 @@ public class TipManager
 	public readonly _ShareTip _shareTip;
 	public readonly _IAPDialog _iapDialog;
 
-	private TipManager()
+	private _Tip()
 	{
 		_usePropertyDialog = new _UsePropertyDialog();
 		_buyBackDialog = new _BuyBackDialog();
@@ -25,12 +25,12 @@ public class TipManager
 	/// Created on first access. Construction looks up scene objects such as TipUI, so the first
 	/// access must come after they exist.
 	/// </summary>
-	public static TipManager _Instance
+	public static _Tip _Instance
 	{
 		get
 		{
 			if (_instance == null)
-			{ _instance = new TipManager(); }
+			{ _instance = new _Tip(); }
 			return _instance;
 		}
 	}
