@@ -208,5 +208,10 @@ static class Program
         foreach (var go in active)
             foreach (var image in go.GetComponents<Image>())
                 if (image.enabled && image.sprite != null) Console.WriteLine(PathOf(go.transform) + ": [" + image.sprite.name + "]");
+        foreach (var field in typeof(_Config).GetFields().Where(f => f.FieldType == typeof(Material)))
+        {
+            var material = (Material)field.GetValue(_Config._Instance);
+            Console.WriteLine("material " + material.name + ": " + material.color + string.Concat(material.values.Select(v => ", " + v.Key + " " + v.Value)));
+        }
     }
 }

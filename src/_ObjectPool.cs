@@ -86,8 +86,10 @@ public class _ObjectPool : MonoBehaviour
             _Instance.pool.Add(type, new List<GameObject>());
         }
 
-        // Only existing pooled objects are handed out. An empty list makes index 0 throw.
+        // An empty pool instantiates the prefab, named by its type so that _CallBack finds its list again.
+        if (_Instance.pool[type].Count == 0) _Instance.pool[type].Add(Instantiate(GetPrefab(type)));
         GameObject go = _Instance.pool[type][0];
+        go.name = type;
         _Instance.pool[type].RemoveAt(0);
         go.SetActive(true);
         return go;
