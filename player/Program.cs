@@ -91,7 +91,7 @@ static class Program
     static GameObject Lookup(string path)
     {
         var parts = path.Split('/');
-        var go = Engine.Scene().FirstOrDefault(g => g.activeInHierarchy && g.name == parts[0]);
+        var go = Engine.Scene().Where(g => g.activeInHierarchy && g.name == parts[0]).OrderBy(g => PathOf(g.transform).Count(c => c == '/')).FirstOrDefault();
         for (int i = 1; go != null && i < parts.Length; i++)
         {
             Transform next = null;

@@ -167,8 +167,8 @@ public class _Config : MonoBehaviour
             C = (1 + _最低透明度) / 2;
             A = (1 - _最低透明度) / 2;
             _2PI = 2 * Mathf.PI;
-            // _总免疫时间 is still 0 here, so the phase rounds up to one whole cycle and the end time
-            // is where the first blink finishes.
+            // The immunity time is rounded up to where its last whole blink finishes, at alpha 1.
+            _总免疫时间 = _免疫时间;
             _总免疫时间 = _GetLastX();
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -17,6 +18,20 @@ static class Game
         Engine.Reset();
         Engine.Load(Path.Combine(AppContext.BaseDirectory, "Inspector.json"));
         Wait(1);
+    }
+
+    /// <summary>A start on a save that holds these values (a later start, as after earlier sessions).</summary>
+    public static void StartWith(params (string key, int value)[] saved)
+    {
+        Start();
+        foreach (var (key, value) in saved) PlayerPrefs.SetInt(key, value);
+        Start(keepSave: true);
+    }
+
+    /// <summary>The running game, as _Main holds it.</summary>
+    public static _Game Current
+    {
+        get { return (_Game)typeof(_Main).GetField("_game", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_Main._Instance); }
     }
 
     public static void Wait(float seconds)
@@ -44,6 +59,24 @@ static class Game
     {
         Assert.True(Shown(path), path + " is not shown");
         Find(path).GetComponent<Button>().OnPointerClick(new PointerEventData());
+    }
+
+    public static void Down(float x, float y)
+    {
+        Input.mousePosition = new Vector3(x, y);
+        Find("UI/Play").GetComponent<_TouchHandle>().OnPointerDown(new PointerEventData());
+    }
+
+    public static void Move(float x, float y) { Input.mousePosition = new Vector3(x, y); }
+
+    public static void Up() { Find("UI/Play").GetComponent<_TouchHandle>().OnPointerUp(new PointerEventData()); }
+
+    /// <summary>Stands in for physics: the ball touches a map piece of that name.</summary>
+    public static void Hit(string name)
+    {
+        var piece = new GameObject("MapComponent/" + name);
+        piece.transform.SetParent(Find("Main/Game/Maps").transform);
+        Find("Main/Game/Player").SendMessage("OnTriggerEnter2D", piece.AddComponent<Collider2D>());
     }
 
     /// <summary>What the stand-ins print while the action runs.</summary>

@@ -80,4 +80,43 @@ public class MapFileTests
         Assert.Equal(45, br.ReadSingle(), 3);
         Assert.Equal(new Vector2(0.5f, 2), br.ReadVector2());
     }
+
+    [Fact]
+    public void MovingPiecesStartAtTheirStartLineAndHoldStillWhilePaused()
+    {
+        Game.Start();
+        var map = new GameObject("Map").AddComponent<_Map>();
+        map.transform.position = new Vector3(0, 8);
+        var go = new GameObject("Position");
+        go.transform.SetParent(map.transform, false);
+        go.SetActive(false);
+        var piece = go.AddComponent<_Position>();
+        piece._启动线 = 1;
+        piece._运动列表 = new[]
+        {
+            new _CycleChangeVector2._DataVector2 { _基础速度 = 1, _数据 = new Vector2(0, 0) },
+            new _CycleChangeVector2._DataVector2 { _基础速度 = 1, _数据 = new Vector2(2, 0) },
+        };
+        piece.InitParent();
+        go.SetActive(true);
+        Game.Wait(1);
+        Assert.Equal(Vector3.zero, go.transform.localPosition);
+
+        map.transform.position = new Vector3(0, 4.6f);
+        Game.Wait(1);
+        float x = go.transform.localPosition.x;
+        Assert.InRange(x, 0.8f, 1.05f);
+        _Main._Instance._IsPause = true;
+        Game.Wait(1);
+        Assert.Equal(x, go.transform.localPosition.x);
+        _Main._Instance._IsPause = false;
+        Game.Wait(2);
+        Assert.Equal(new Vector3(2, 0), go.transform.localPosition);
+
+        piece._是否循环 = true;
+        go.SetActive(false);
+        go.SetActive(true);
+        Game.Wait(2.5f);
+        Assert.True(go.transform.localPosition.x < 1.9f, "a looping piece goes back to its first keyframe");
+    }
 }
