@@ -11,11 +11,12 @@ using Xunit;
 static class Game
 {
     /// <summary>A new start: statics forgotten, the inspector values loaded, frames until home shows.</summary>
-    public static void Start(bool keepSave = false)
+    public static void Start(bool keepSave = false, Action platform = null)
     {
         if (!keepSave)
             Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
         Engine.Reset();
+        if (platform != null) platform();
         Engine.Load(Path.Combine(AppContext.BaseDirectory, "Inspector.json"));
         Wait(1);
     }
@@ -59,6 +60,18 @@ static class Game
     {
         Assert.True(Shown(path), path + " is not shown");
         Find(path).GetComponent<Button>().OnPointerClick(new PointerEventData());
+    }
+
+    /// <summary>One game from home: eats that many foods, dies, declines the revive; back home.</summary>
+    public static void Round(int foods)
+    {
+        Click("UI/Home/UI2/_btn_StartGame");
+        Wait(0.6f);
+        for (int i = 0; i < foods; i++) Hit("Food");
+        Hit("Fraise");
+        Wait(1.2f);
+        Click("TipUI/Tip/BuyBackDialog/BTN/Negative");
+        Wait(1.5f);
     }
 
     public static void Down(float x, float y)

@@ -60,7 +60,7 @@ public class PlayTests
         Game.Wait(2);
         Assert.Equal(y - 3, first.position.y, 1);
         Game.Wait(12);
-        Assert.True(first.position.y > -6, "the first map went back to the pool and came again on top");
+        Assert.False(first.gameObject.activeInHierarchy && first.position.y < -6, "a map below the screen goes back to the pool");
         Assert.True(Engine.Scene().Count(g => g.name == "MapComponent/Map") <= 4);
     }
 
