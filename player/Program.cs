@@ -208,6 +208,9 @@ static class Program
         foreach (var go in active)
             foreach (var image in go.GetComponents<Image>())
                 if (image.enabled && image.sprite != null) Console.WriteLine(PathOf(go.transform) + ": [" + image.sprite.name + "]");
+        foreach (var go in active)
+            foreach (var sprite in go.GetComponents<SpriteRenderer>())
+                if (sprite.sprite != null) Console.WriteLine(PathOf(go.transform) + ": [" + sprite.sprite.name + "]");
         foreach (var field in typeof(_Config).GetFields().Where(f => f.FieldType == typeof(Material)))
         {
             var material = (Material)field.GetValue(_Config._Instance);
