@@ -62,6 +62,14 @@ static class Game
         Find(path).GetComponent<Button>().OnPointerClick(new PointerEventData());
     }
 
+    /// <summary>A game started from home on a save whose guide is passed.</summary>
+    public static void Play(params (string key, int value)[] saved)
+    {
+        StartWith(saved.Append(("prefPassedGuide", 1)).ToArray());
+        Click("UI/Home/UI2/_btn_StartGame");
+        Wait(0.6f);
+    }
+
     /// <summary>One game from home: eats that many foods, dies, declines the revive; back home.</summary>
     public static void Round(int foods)
     {

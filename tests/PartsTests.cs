@@ -117,13 +117,13 @@ public class PartsTests
         Set(gradient, "横竖比", 0.5f);
         var vh = Quad();
         gradient.ModifyMesh(vh);
-        Assert.Equal(new Color32(255, 255, 255, 255).ToString(), ColorOf(vh, 1).ToString());
-        Assert.Equal(new Color32(0, 0, 0, 255).ToString(), ColorOf(vh, 3).ToString());
-        Assert.Equal(new Color32(127, 127, 127, 255).ToString(), ColorOf(vh, 0).ToString());
+        Assert.Equal(new Color32(255, 255, 255, 255), ColorOf(vh, 1));
+        Assert.Equal(new Color32(0, 0, 0, 255), ColorOf(vh, 3));
+        Assert.Equal(new Color32(127, 127, 127, 255), ColorOf(vh, 0));
         gradient.enabled = false;
         vh = Quad();
         gradient.ModifyMesh(vh);
-        Assert.Equal(new Color32(255, 255, 255, 255).ToString(), ColorOf(vh, 3).ToString());
+        Assert.Equal(new Color32(255, 255, 255, 255), ColorOf(vh, 3));
 
         var go = new GameObject("Role name");
         go.AddComponent<Text>();
@@ -131,12 +131,12 @@ public class PartsTests
         var schemes = _Config._Instance._配色方案;
         vh = Quad();
         roleText.ModifyMesh(vh);
-        Assert.Equal(((Color32)schemes[0]._Logo左边).ToString(), ColorOf(vh, 1).ToString());
+        Assert.Equal(((Color32)schemes[0]._Logo左边), ColorOf(vh, 1));
         Game.Wait(4.1f);
         vh = Quad();
         roleText.ModifyMesh(vh);
-        Assert.Equal(((Color32)schemes[1]._Logo左边).ToString(), ColorOf(vh, 1).ToString());
-        Assert.Equal(((Color32)schemes[1]._Logo右边).ToString(), ColorOf(vh, 3).ToString());
+        Assert.Equal(((Color32)schemes[1]._Logo左边), ColorOf(vh, 1));
+        Assert.Equal(((Color32)schemes[1]._Logo右边), ColorOf(vh, 3));
     }
 
     [Fact]

@@ -6,13 +6,6 @@ using Xunit;
 // Job 14: playing a game, and the rules it rests on.
 public class PlayTests
 {
-    static void Play(params (string key, int value)[] saved)
-    {
-        Game.StartWith(saved.Append(("prefPassedGuide", 1)).ToArray());
-        Game.Click("UI/Home/UI2/_btn_StartGame");
-        Game.Wait(0.6f);
-    }
-
     static _Player Player { get { return Game.Current._player; } }
     static Vector3 Ball { get { return Game.Find("Main/Game/Player").transform.position; } }
     static float Radius { get { return 1.92f * Player._energy._Value / 20; } }
@@ -21,7 +14,7 @@ public class PlayTests
     [Fact]
     public void DragMovesTheBallRelativelyInsideThePlayArea()
     {
-        Play();
+        Game.Play();
         Game.Down(320, 300);
         Game.Move(420, 300);
         Game.Wait(1);
@@ -41,7 +34,7 @@ public class PlayTests
     [Fact]
     public void FollowModeKeepsTheBallAboveTheFinger()
     {
-        Play(("prefCurOperationModel", 1));
+        Game.Play(("prefCurOperationModel", 1));
         Game.Down(420, 300);
         Game.Wait(1);
         Assert.Equal(1f, Ball.x, 2);
@@ -51,7 +44,7 @@ public class PlayTests
     [Fact]
     public void MapsScrollDownAndAreRecycledToThePool()
     {
-        Play();
+        Game.Play();
         var maps = Game.Find("Main/Game/Maps").transform;
         var first = maps.GetChild(0);
         Assert.Equal("MapComponent/Map", first.name);
@@ -67,7 +60,7 @@ public class PlayTests
     [Fact]
     public void EnergyDecaysFoodFeedsAndScoresAndIsCapped()
     {
-        Play();
+        Game.Play();
         float energy = Player._energy._Value;
         Game.Wait(1);
         Assert.Equal(energy - 0.5f, Player._energy._Value, 2);
@@ -85,7 +78,7 @@ public class PlayTests
     [Fact]
     public void LevelsRiseAndFallWithEnergyShowingTheDigitAndPlayingTheSound()
     {
-        Play();
+        Game.Play();
         var digit = Game.Find("UI/Game/升降级/数字/Num").GetComponent<Image>();
         var anim = Game.Find("UI/Game/升降级").GetComponent<Animator>();
         Game.Hit("Food");
@@ -106,7 +99,7 @@ public class PlayTests
     [Fact]
     public void RecoverGivesImmunityThatASecondRecoverExtends()
     {
-        Play();
+        Game.Play();
         var material = _Config._Instance._角色材质球;
         Game.Hit("Recover");
         Game.Wait(0.5f);
@@ -139,7 +132,7 @@ public class PlayTests
     [Fact]
     public void BeatingTheBestScorePlaysTheAlertOnce()
     {
-        Play(("prefBestScore", 7));
+        Game.Play(("prefBestScore", 7));
         var tip = Game.Find("TipUI/Tip/TextTip");
         Game.Hit("Food");
         Assert.False(tip != null && tip.activeSelf && tip.GetComponent<Image>().sprite.name == "打破纪录_EN");

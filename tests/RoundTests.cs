@@ -10,13 +10,6 @@ public class RoundTests
     const string BuyBack = "TipUI/Tip/BuyBackDialog/";
     const string End = "UI/Home/UI1/END/";
 
-    static void Play(params (string key, int value)[] saved)
-    {
-        Game.StartWith(saved.Append(("prefPassedGuide", 1)).ToArray());
-        Game.Click("UI/Home/UI2/_btn_StartGame");
-        Game.Wait(0.6f);
-    }
-
     static void Die()
     {
         Game.Hit("Fraise");
@@ -26,7 +19,7 @@ public class RoundTests
     [Fact]
     public void StoredReviveIsOfferedAndRevivesWithImmunity()
     {
-        Play(("prefPropertyBuyBackNum", 1));
+        Game.Play(("prefPropertyBuyBackNum", 1));
         Die();
         Assert.Equal("Use a revive ball?", Game.Text(Use + "Content/Title"));
         Assert.Equal("1", Game.Text(Use + "Content/Num"));
@@ -66,7 +59,7 @@ public class RoundTests
     [Fact]
     public void ShortOfCoinsTheGameEnds()
     {
-        Play();
+        Game.Play();
         CalvoRoHandle.SetUserType(UserType.Guest);
         CalvoRoHandle.SetWallet(5);
         Die();
@@ -81,7 +74,7 @@ public class RoundTests
     [Fact]
     public void GameOverSavesTheScoreAndHomeCountsItUpWithTheRecordOnce()
     {
-        Play(("prefBestScore", 3));
+        Game.Play(("prefBestScore", 3));
         Game.Hit("Food");
         Die();
         Game.Click(BuyBack + "BTN/Negative");
@@ -110,7 +103,7 @@ public class RoundTests
     [Fact]
     public void PauseStopsTheMapAndTouchUntilResumedOrGoesHome()
     {
-        Play();
+        Game.Play();
         var map = Game.Find("Main/Game/Maps").transform.GetChild(0);
         Game.Click("UI/Game/UI1/_btn_Pause");
         Assert.True(_Main._Instance._IsPause);
@@ -128,7 +121,7 @@ public class RoundTests
         Assert.False(_Main._Instance._IsPause);
         Assert.True(map.position.y < y - 0.5f);
 
-        _Main._Instance.SendMessage("OnApplicationFocus", false);
+        _Main._Instance.gameObject.SendMessage("OnApplicationFocus", false);
         Assert.True(_Main._Instance._IsPause);
         Game.Click("TipUI/Pause/UI/_btn_GoHome");
         Game.Wait(0.5f);
@@ -166,7 +159,7 @@ public class RoundTests
     {
         string printed = Game.Printed(() =>
         {
-            Play();
+            Game.Play();
             Game.Hit("Food");
             Game.Wait(1.5f);
             Game.Hit("Food");

@@ -192,18 +192,18 @@ namespace DG.Tweening
 
         public static void DOKill(this Component target, bool complete = false) { DOTween.KillTarget(target); }
 
+        static Tweener To(object target, float duration, Func<float> get, Action<float> set, float endValue)
+        {
+            return To(target, duration, () =>
+            {
+                float from = get();
+                return f => set(Mathf.Lerp(from, endValue, f));
+            });
+        }
+
         public static Tweener DOMoveX(this Transform t, float endValue, float duration)
         {
-            return To(t, duration, () =>
-            {
-                float from = t.position.x;
-                return f =>
-                {
-                    var p = t.position;
-                    p.x = Mathf.Lerp(from, endValue, f);
-                    t.position = p;
-                };
-            });
+            return To(t, duration, () => t.position.x, x => t.position = new Vector3(x, t.position.y, t.position.z), endValue);
         }
 
         public static Tweener DOScale(this Transform t, Vector3 endValue, float duration)
@@ -217,13 +217,10 @@ namespace DG.Tweening
 
         public static Tweener DOScaleY(this Transform t, float endValue, float duration)
         {
-            return To(t, duration, () =>
-            {
-                float from = t.localScale.y;
-                return f => t.localScale = new Vector3(t.localScale.x, Mathf.Lerp(from, endValue, f), t.localScale.z);
-            });
+            return To(t, duration, () => t.localScale.y, y => t.localScale = new Vector3(t.localScale.x, y, t.localScale.z), endValue);
         }
 
+        /// <summary>Turns the short way round, as DOTween's default rotate mode does.</summary>
         public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration)
         {
             return To(t, duration, () =>
@@ -235,47 +232,27 @@ namespace DG.Tweening
 
         public static Tweener DOAnchorPosX(this RectTransform t, float endValue, float duration, bool snapping = false)
         {
-            return To(t, duration, () =>
-            {
-                float from = t.anchoredPosition.x;
-                return f => t.anchoredPosition = new Vector2(Mathf.Lerp(from, endValue, f), t.anchoredPosition.y);
-            });
+            return To(t, duration, () => t.anchoredPosition.x, x => t.anchoredPosition = new Vector2(x, t.anchoredPosition.y), endValue);
         }
 
         public static Tweener DOAnchorPosY(this RectTransform t, float endValue, float duration, bool snapping = false)
         {
-            return To(t, duration, () =>
-            {
-                float from = t.anchoredPosition.y;
-                return f => t.anchoredPosition = new Vector2(t.anchoredPosition.x, Mathf.Lerp(from, endValue, f));
-            });
+            return To(t, duration, () => t.anchoredPosition.y, y => t.anchoredPosition = new Vector2(t.anchoredPosition.x, y), endValue);
         }
 
         public static Tweener DOFade(this CanvasGroup g, float endValue, float duration)
         {
-            return To(g, duration, () =>
-            {
-                float from = g.alpha;
-                return f => g.alpha = Mathf.Lerp(from, endValue, f);
-            });
+            return To(g, duration, () => g.alpha, a => g.alpha = a, endValue);
         }
 
         public static Tweener DOFade(this Graphic g, float endValue, float duration)
         {
-            return To(g, duration, () =>
-            {
-                float from = g.color.a;
-                return f => g.color = new Color(g.color.r, g.color.g, g.color.b, Mathf.Lerp(from, endValue, f));
-            });
+            return To(g, duration, () => g.color.a, a => g.color = new Color(g.color.r, g.color.g, g.color.b, a), endValue);
         }
 
         public static Tweener DOFade(this Material m, float endValue, float duration)
         {
-            return To(m, duration, () =>
-            {
-                float from = m.color.a;
-                return f => m.color = new Color(m.color.r, m.color.g, m.color.b, Mathf.Lerp(from, endValue, f));
-            });
+            return To(m, duration, () => m.color.a, a => m.color = new Color(m.color.r, m.color.g, m.color.b, a), endValue);
         }
     }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         public static float deltaTime { get { return Engine.W.deltaTime; } }
         public static float time { get { return (float)Engine.W.time; } }
-        public static float timeScale { get { return Engine.W.timeScale; } set { Engine.W.timeScale = value; } }
     }
 
     public static class Application

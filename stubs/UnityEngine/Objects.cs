@@ -20,8 +20,6 @@ namespace UnityEngine
             int index = source.components.IndexOf(original as Component);
             return clone.components[index] as T;
         }
-
-        public override string ToString() { return name; }
     }
 
     public sealed class GameObject : Object
@@ -31,7 +29,6 @@ namespace UnityEngine
         internal bool asset;
         bool _activeSelf = true;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -128,7 +125,6 @@ namespace UnityEngine
                     list.AddRange(go.components.OfType<T>());
             return list.ToArray();
         }
-        public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -201,7 +197,7 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent { get { return _parent; } set { SetParent(value); } }
+        public Transform parent { get { return _parent; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
 
@@ -214,7 +210,6 @@ namespace UnityEngine
         float worldAngle { get { return localRotation.eulerAngles.z + (_parent == null ? 0 : _parent.worldAngle); } }
 
         public Quaternion rotation { get { return Quaternion.Euler(0, 0, worldAngle); } }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
         public Vector3 lossyScale
         {
