@@ -83,7 +83,7 @@ namespace Dranovex.CalvoRo
             if (code != 0)
             {
                 Print("pay " + amount + " coins for " + reason + ": error " + code);
-                onFail(new Error { code = code, message = code == 10020 ? "not enough coins" : "error" });
+                onFail(new Error { code = code });
                 return;
             }
             S.wallet -= amount;
@@ -127,7 +127,7 @@ namespace Dranovex.CalvoRo
 
         public static void SubmitScore(int score, Action<SubmitScoreCategory, BattleState> onSuccess, Action<Error> onFail)
         {
-            onFail(new Error { code = -1, message = "no server" });
+            onFail(new Error { code = -1 });
         }
 
         public static bool IsDevicePushOpened() { return S.push; }

@@ -9,7 +9,6 @@ namespace Dranovex.CalvoRo
 {
     public class MyUserBriefInfo
     {
-        public int credit;
         public bool hasRankReward;
         public bool hasChallengeMSG;
 
@@ -43,7 +42,6 @@ namespace Dranovex.CalvoRo
     public class Error
     {
         public int code;
-        public string message;
     }
 
     public class InviteChallengeInfo { }

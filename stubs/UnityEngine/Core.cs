@@ -136,17 +136,11 @@ namespace UnityEngine
     public class WWW
     {
         public readonly byte[] bytes;
-        public readonly string error;
 
         public WWW(string url)
         {
             string path = url.StartsWith("file://") ? url.Substring(7) : url;
-            if (File.Exists(path)) bytes = File.ReadAllBytes(path);
-            else
-            {
-                bytes = new byte[0];
-                error = "not found: " + path;
-            }
+            bytes = File.Exists(path) ? File.ReadAllBytes(path) : new byte[0];
         }
 
         public bool isDone { get { return true; } }
