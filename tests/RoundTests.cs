@@ -1,4 +1,3 @@
-using System.Linq;
 using Dranovex.CalvoRo;
 using UnityEngine;
 using Xunit;
