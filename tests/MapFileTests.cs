@@ -87,10 +87,9 @@ public class MapFileTests
         Game.Start();
         var map = new GameObject("Map").AddComponent<_Map>();
         map.transform.position = new Vector3(0, 8);
-        var go = new GameObject("Position");
+        var go = _ObjectPool.Get("MapComponent/Position");
         go.transform.SetParent(map.transform, false);
-        go.SetActive(false);
-        var piece = go.AddComponent<_Position>();
+        var piece = go.GetComponent<_Position>();
         piece._启动线 = 1;
         piece._运动列表 = new[]
         {
@@ -98,7 +97,6 @@ public class MapFileTests
             new _CycleChangeVector2._DataVector2 { _基础速度 = 1, _数据 = new Vector2(2, 0) },
         };
         piece.InitParent();
-        go.SetActive(true);
         Game.Wait(1);
         Assert.Equal(Vector3.zero, go.transform.localPosition);
 
@@ -118,5 +116,13 @@ public class MapFileTests
         go.SetActive(true);
         Game.Wait(2.5f);
         Assert.True(go.transform.localPosition.x < 1.9f, "a looping piece goes back to its first keyframe");
+
+        _ObjectPool._CallBack(go);
+        Assert.Same(go, _ObjectPool.Get("MapComponent/Position"));
+        map.transform.position = new Vector3(0, 8);
+        go.transform.SetParent(map.transform, false);
+        x = go.transform.localPosition.x;
+        Game.Wait(1);
+        Assert.Equal(x, go.transform.localPosition.x);
     }
 }
