@@ -48,13 +48,16 @@ public class PlayTests
         var maps = Game.Find("Main/Game/Maps").transform;
         var first = maps.GetChild(0);
         Assert.Equal("MapComponent/Map", first.name);
-        Assert.Contains(Engine.Scene(), g => g.name == "MapComponent/Food" && g.activeInHierarchy);
+        var food = Engine.Scene().First(g => g.name == "MapComponent/Food" && g.activeInHierarchy);
+        food.SendMessage("OnTriggerEnter2D");
+        Assert.False(food.GetComponent<Collider2D>().enabled, "an eaten food cannot be eaten again");
         float y = first.position.y;
         Game.Wait(2);
         Assert.Equal(y - 3, first.position.y, 1);
         Game.Wait(12);
         Assert.False(first.gameObject.activeInHierarchy && first.position.y < -6, "a map below the screen goes back to the pool");
         Assert.True(Engine.Scene().Count(g => g.name == "MapComponent/Map") <= 4);
+        Assert.True(food.activeInHierarchy && food.GetComponent<Collider2D>().enabled, "a food reused from the pool can be eaten again");
     }
 
     [Fact]

@@ -117,9 +117,12 @@ namespace UnityEngine
 
     public static class Resources
     {
-        /// <summary>With no assets here, a blank prefab named path.</summary>
+        /// <summary>The prefab Inspector.json lists as "Resources/" + path; with no other assets here, a blank prefab named path.</summary>
         public static Object Load(string path)
         {
+            Transform listed = Engine.W.roots.FirstOrDefault(r => r.name == "Resources" && r.gameObject.asset);
+            foreach (var part in path.Split('/')) listed = listed == null ? null : listed.children.FirstOrDefault(c => c.name == part);
+            if (listed != null) return listed.gameObject;
             var go = new GameObject(path) { madeUp = true, asset = true };
             Engine.W.roots.Remove(go.transform);
             return go;
