@@ -210,7 +210,8 @@ static class Program
                 if (image.enabled && image.sprite != null) Console.WriteLine(PathOf(go.transform) + ": [" + image.sprite.name + "]");
         foreach (var go in active)
             foreach (var sprite in go.GetComponents<SpriteRenderer>())
-                if (sprite.sprite != null) Console.WriteLine(PathOf(go.transform) + ": [" + sprite.sprite.name + "]");
+                if (sprite.sprite != null) Console.WriteLine(PathOf(go.transform) + ": [" + sprite.sprite.name + "] "
+                    + go.transform.position.x.ToString("F2", CultureInfo.InvariantCulture) + " " + go.transform.position.y.ToString("F2", CultureInfo.InvariantCulture));
         foreach (var field in typeof(_Config).GetFields().Where(f => f.FieldType == typeof(Material)))
         {
             var material = (Material)field.GetValue(_Config._Instance);
