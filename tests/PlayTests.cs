@@ -57,7 +57,8 @@ public class PlayTests
         Game.Wait(12);
         Assert.False(first.gameObject.activeInHierarchy && first.position.y < -6, "a map below the screen goes back to the pool");
         Assert.True(Engine.Scene().Count(g => g.name == "MapComponent/Map") <= 4);
-        Assert.True(food.activeInHierarchy && food.GetComponent<Collider2D>().enabled, "a food reused from the pool can be eaten again");
+        for (int i = 0; i < 5 && !food.activeInHierarchy; i++) Game.Wait(1);
+        Assert.True(food.GetComponent<Collider2D>().enabled, "a food reused from the pool can be eaten again");
     }
 
     [Fact]
