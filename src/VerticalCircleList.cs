@@ -108,7 +108,7 @@ public class VerticalCircleList : MonoBehaviour
         // viewport gives 15.
         _moveCount = (_scrllRect.content.sizeDelta.y - _scrllRect.viewport.sizeDelta.y) / _itemHeight;
         _topToBottomCount = _scrllRect.viewport.sizeDelta.y / _itemHeight;
-        _bottom = index + (int)_topToBottomCount;
+        _bottom = Mathf.Min(index + (int)_topToBottomCount, _items.Length - 1);
         for (int i = _top; i <= _bottom; i++)
         {
             _ShowItems(i);
@@ -122,8 +122,8 @@ public class VerticalCircleList : MonoBehaviour
         value = Mathf.Clamp(1 - value, 0f, 0.999f);
 
         float val = value * _moveCount;
-        int top = (int)val;
-        int bottom = (int)(val + _topToBottomCount);
+        int top = Mathf.Max((int)val, 0);
+        int bottom = Mathf.Min((int)(val + _topToBottomCount), _items.Length - 1);
 
         // Rows leaving view are returned before new rows are shown, because showing dequeues from
         // _pool and needs those objects back.
@@ -135,11 +135,11 @@ public class VerticalCircleList : MonoBehaviour
         {
             _HideItems(i);
         }
-        for (int i = top; i < _top; i++)
+        for (int i = top; i < Mathf.Min(_top, bottom + 1); i++)
         {
             _ShowItems(i);
         }
-        for (int i = bottom; i > _bottom; i--)
+        for (int i = bottom; i > Mathf.Max(_bottom, top - 1); i--)
         {
             _ShowItems(i);
         }

@@ -276,5 +276,15 @@ public class PartsTests
             Game.Find("Ranking").GetComponent<ScrollRect>().onValueChanged.Invoke(new Vector2(0, y));
         Assert.Equal(new[] { "P7", "P8", "P9", "P10", "P11", "P12" }, Shown());
         Assert.Equal(7, content.childCount);
+        var scroll = Game.Find("Ranking").GetComponent<ScrollRect>();
+        scroll.onValueChanged.Invoke(new Vector2(0, 1));
+        Assert.Equal(new[] { "P0", "P1", "P2", "P3", "P4", "P5" }, Shown());
+        scroll.onValueChanged.Invoke(new Vector2(0, 0.4f));
+        Assert.Equal(new[] { "P9", "P10", "P11", "P12", "P13", "P14" }, Shown());
+
+        list._SetData(rows.Take(3).ToArray());
+        scroll.onValueChanged.Invoke(new Vector2(0, 0));
+        list._SetData(rows.Take(3).ToArray());
+        Assert.Equal(new[] { "P0", "P1", "P2" }, Shown());
     }
 }
