@@ -124,5 +124,12 @@ public class MapFileTests
         x = go.transform.localPosition.x;
         Game.Wait(1);
         Assert.Equal(x, go.transform.localPosition.x);
+
+        // Two equal keyframes in a row: the piece holds still for that step, then moves on.
+        piece._是否循环 = false;
+        piece._运动列表 = new[] { piece._运动列表[0], piece._运动列表[0], piece._运动列表[1] };
+        map.transform.position = new Vector3(0, 4.6f);
+        Game.Wait(3);
+        Assert.Equal(new Vector3(2, 0), go.transform.localPosition);
     }
 }

@@ -93,7 +93,7 @@ namespace TransformChange
 
             _Data[] _运动列表 = _GetDatas();
 
-            if (_运动列表 == null)
+            if (_运动列表 == null || _运动列表.Length == 0)
                 yield break;
             for (int i = 0; ; )
             {

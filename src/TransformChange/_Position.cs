@@ -18,13 +18,13 @@ namespace TransformChange {
             transform.localPosition += (Vector3)(direction * delta);
         }
         /// <summary>
-        /// Counts as arrived once the target lies behind the direction of travel. For example,
-        /// moving along (1,0) from x=5 towards x=4 gives a negative dot product, so it has
-        /// overshot.
+        /// Counts as arrived once the target is reached or lies behind the direction of travel, and at
+        /// once for a zero direction (two equal keyframes). For example, moving along (1,0) from x=5
+        /// towards x=4 gives a negative dot product, so it has overshot.
         /// </summary>
         protected override bool _IsArrive(Vector2 direction, _Data target) {
             Vector2 dt = (target as _DataVector2)._数据 - (Vector2)transform.localPosition;
-            return Vector2.Dot(dt, direction) < 0;
+            return Vector2.Dot(dt, direction) <= 0;
         }
     }
 }

@@ -34,8 +34,9 @@ namespace TransformChange {
         protected override bool _IsArrive(float direction, _Data target) {
             float dt = (target as _Datafloat)._数据 - angle;
             // The product turns negative once the angle has passed the target in the travel
-            // direction. For example, with target 90, angle 95 and direction 1, it is -5.
-            return dt * direction < 0;
+            // direction, and is 0 on it or for two equal keyframes. For example, with target 90,
+            // angle 95 and direction 1, it is -5.
+            return dt * direction <= 0;
         }
     }
 }

@@ -18,11 +18,11 @@ namespace TransformChange {
         }
 
         /// <summary>
-        /// Counts as arrived once the scale has passed the target along the growth direction.
+        /// Counts as arrived once the scale has reached or passed the target along the growth direction.
         /// </summary>
         protected override bool _IsArrive(Vector2 direction, _Data target) {
             Vector2 dt = (target as _DataVector2)._数据 - (Vector2)transform.localScale;
-            return Vector2.Dot(dt, direction) < 0;
+            return Vector2.Dot(dt, direction) <= 0;
         }
     }
 }
