@@ -116,14 +116,16 @@ public class _ShareHandle
 		}
 		else
 		{
+			to.enabled = true;
 			to.sprite = sf.sprite;
 			to.color = sf.color;
 			to.SetNativeSize();
 		}
 		for (int i = 0; i < from.childCount; i++)
 		{
-			// Pooled images may come back with an earlier sprite, colour or disabled state, since
-			// only nodes with a SpriteRenderer get their sprite and colour overwritten.
+			// Pooled images may come back with an earlier sprite, colour or disabled state; _Copy
+			// sets each one's enabled state, and its sprite and colour where the node has a
+			// SpriteRenderer.
 			Image ni = _ObjectPool._Get<Image>("UI/Image");
 			ni.transform.SetParent(to.transform, false);
 			_Copy(from.GetChild(i), ni);

@@ -155,6 +155,7 @@ public sealed class _ShareTip
         }
         else
         {
+            to.enabled = true;
             to.sprite = spRender.sprite;
             to.color = spRender.color;
             to.SetNativeSize();

@@ -45,6 +45,22 @@ public class PlatformTests
         Assert.Contains("share picture " + Application.persistentDataPath + "/share.png", printed);
         Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(file)[..4]);
         Assert.False(Game.Shown("TipUI/Tip/ShareTip"));
+
+        // Art with a group node (no sprite) holding a face: the pooled images come back in the
+        // other order, and the face's image is drawn on every share.
+        var body = new GameObject("Body").transform;
+        body.SetParent(_Main._Instance._roleCtrl._roles[0]._anim.transform, false);
+        new GameObject("Face").AddComponent<SpriteRenderer>().transform.SetParent(body, false);
+        var table = Game.Find("TipUI/Tip/ShareTip/_panel_score/Panel/Table").transform;
+        for (int i = 0; i < 2; i++)
+        {
+            Game.Click("UI/Home/UI1/END/_btn_Share");
+            Game.Wait(0.5f);
+            Assert.False(table.GetChild(0).GetComponent<UnityEngine.UI.Image>().enabled);
+            Assert.True(table.GetChild(0).GetChild(0).GetComponent<UnityEngine.UI.Image>().enabled);
+            Game.Click("TipUI/Tip/ShareTip/_btn_Share");
+            Game.Wait(0.1f);
+        }
     }
 
     static bool Ad(string printed) { return printed.Contains("interstitial ad") || printed.Contains("show ad"); }
