@@ -177,8 +177,8 @@ public class _Config : MonoBehaviour
             return A * Mathf.Cos(_2PI * (a * x + b) * x) + C;
         }
         /// <summary>
-        /// Returns the time at which the current blink started, by solving a*x² + b*x = floor(phase
-        /// at x1) for x.
+        /// Returns the time in the first blink with the same phase as x1, by solving a*x² + b*x =
+        /// the fractional part of the phase at x1 for x, so the alpha carries on unchanged.
         /// </summary>
         public float _GetFirstX(float x1)
         {
@@ -337,9 +337,8 @@ public class _Config : MonoBehaviour
         {
             return 0;
         }
-        // The cast applies to the multiplier alone, so 2.7 becomes 2 before scaling; with 5 as the
-        // base score that gives 10.
-        return (int)_分数阶段[level]._系数 * _球的基础分数;
+        // The scaled score is truncated, so 2.7 with 5 as the base score gives 13.
+        return (int)(_分数阶段[level]._系数 * _球的基础分数);
     }
 
 

@@ -69,11 +69,7 @@ public class _Game : _State {
         if (PlayerPrefs.GetInt("prefPassedGuide") < 1) {
             _guideRoutine = _GuideRoutine();
             _Main.Do(_guideRoutine);
-            // Each call to _In adds another stop handler, and every one of them stops the current
-            // guide routine.
-            _OnStop += () => {
-                _Main.Stop(_guideRoutine);
-            };
+            _OnStop += _OnGuideStop;
         }
 
         //埋点，入场
@@ -84,6 +80,13 @@ public class _Game : _State {
         // _OnMissionFinish removes itself and the score hook, so they are attached for one session
         // only.
         _OnStop += _OnMissionFinish;
+    }
+    /// <summary>
+    /// Stops the guide routine and removes itself, so it is attached for one session only.
+    /// </summary>
+    void _OnGuideStop() {
+        _Main.Stop(_guideRoutine);
+        _OnStop -= _OnGuideStop;
     }
     int _Mission_LastScore;
     /// <summary>

@@ -65,7 +65,7 @@ public class _Home : _State
             string value2 = Obberel.AppLogger.getOnlineConfig("AD_Interval", string.Empty);
             if (!string.IsNullOrEmpty(value))
             {
-                OutAD_Probability = float.Parse(value);
+                OutAD_Probability = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
             }
             if (!string.IsNullOrEmpty(value2))
             {

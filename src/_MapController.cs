@@ -47,6 +47,8 @@ public class _MapController {
     }
 
     IEnumerator _Routine() {
+        // A session started before the map file has loaded waits for it.
+        while (_mapDatas == null) yield return null;
         // The first map's bottom edge sits at y = 5.7; top and bottom then track the stack's upper
         // and lower edges in world space.
         float top = _CreateMap(5.7f);

@@ -35,6 +35,8 @@ public class _ObjectPool : MonoBehaviour
 
     void Awake()
     {
+        // A static call before Awake has already found and seeded this pool.
+        if (_instance == this) return;
         _instance = this;
         Init();
     }

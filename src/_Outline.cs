@@ -30,4 +30,9 @@ public class _Outline : MonoBehaviour
         _material.SetFloat("_sideY", width / _graphic.mainTexture.height);
     }
 
+    private void OnDestroy()
+    {
+        Destroy(_material);
+    }
+
 }

@@ -15,8 +15,7 @@ public class _RankingItemBase : VerticalCircleItem
     protected RankUserInfo _info;
 
     /// <summary>
-    /// The challenge button is toggled only for ranks below 3; other rows keep whatever state the
-    /// pooled item last had.
+    /// The challenge button can be disabled only for ranks below 3; other rows always enable it.
     /// </summary>
     public virtual void _Show(RankUserInfo info) 
     {
@@ -25,6 +24,10 @@ public class _RankingItemBase : VerticalCircleItem
         {
             // A uid of int.MaxValue disables the challenge button on a top row.
             _btn_Challenge.enabled = !(_info.uid == int.MaxValue);
+        }
+        else
+        {
+            _btn_Challenge.enabled = true;
         }
         _txt_Name.text = _info.name;
         _txt_Score.text = _info.score.ToString();

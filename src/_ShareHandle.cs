@@ -84,6 +84,7 @@ public class _ShareHandle
 			// the player.
 			panel.SetActive(false);
 			Tools.SaveToDisk(texture.EncodeToPNG(), Application.persistentDataPath, "share.png");
+			UnityEngine.Object.Destroy(texture);
 			CalvoRoHandle.SharePicture(SocialType.D, Application.persistentDataPath + "/share.png", onFinish);
 			_Mask._Instance._Hide();
 		}));

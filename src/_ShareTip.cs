@@ -124,6 +124,7 @@ public sealed class _ShareTip
                 // The file is written before the share call, which reads it back from the same
                 // path.
                 Tools.SaveToDisk(texture.EncodeToPNG(), Application.persistentDataPath, "share.png");
+                UnityEngine.Object.Destroy(texture);
 
                 CalvoRoHandle.SharePicture(SocialType.D, Application.persistentDataPath + "/share.png", null);
                 _Mask._Instance._Hide();

@@ -20,6 +20,9 @@ namespace UnityEngine
             int index = source.components.IndexOf(original as Component);
             return clone.components[index] as T;
         }
+
+        /// <summary>Frees an asset's native memory; the stand-in's assets hold none, so nothing is left to free.</summary>
+        public static void Destroy(Object obj) { }
     }
 
     public sealed class GameObject : Object
