@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 12 and 13: starting a game, and the boost offer.
+// Starting a game, and the boost offer.
 public class GameStartTests
 {
     const string Start = "UI/Home/UI2/_btn_StartGame";

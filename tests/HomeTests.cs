@@ -3,7 +3,7 @@ using Dranovex.CalvoRo;
 using UnityEngine;
 using Xunit;
 
-// Jobs 3 to 5: the daily task and its box, opening the box, the guide bubble.
+// The daily task and its box, opening the box, the guide bubble.
 public class HomeTests
 {
     const string Task = "UI/Home/UI2/_panel_task/";

@@ -3,7 +3,7 @@ using TransformChange;
 using UnityEngine;
 using Xunit;
 
-// Job 22: map pieces write their bytes in the layout _MapController reads back.
+// Map pieces write their bytes in the layout _MapController reads back.
 public class MapFileTests
 {
     public MapFileTests() { Engine.Reset(); }

@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 23 to 25: the object pool, language and audio, the UI components.
+// The object pool, language and audio, the UI components.
 public class PartsTests
 {
     static void Set(object component, string field, object value)

@@ -4,7 +4,7 @@ using Obberel;
 using UnityEngine;
 using Xunit;
 
-// Jobs 8 to 11: platform events, sharing the score, ads, store prices.
+// Platform events, sharing the score, ads, store prices.
 public class PlatformTests
 {
     [Fact]

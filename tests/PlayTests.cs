@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 14: playing a game, and the rules it rests on.
+// Playing a game, and the rules it rests on.
 public class PlayTests
 {
     static _Player Player { get { return Game.Current._player; } }

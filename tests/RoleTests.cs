@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-// Jobs 19 to 21: the role wheel, spinning it, choosing a role; and the wheel's rules.
+// The role wheel, spinning it, choosing a role; and the wheel's rules.
 public class RoleTests
 {
     const string List = "UI/Role/_list_role";

@@ -2,7 +2,7 @@ using Dranovex.CalvoRo;
 using UnityEngine;
 using Xunit;
 
-// Jobs 15, 2, 16, 17 and 18: death and revive, home after a game, pause, the guide, the reports.
+// Death and revive, home after a game, pause, the guide, the reports.
 public class RoundTests
 {
     const string Use = "TipUI/Tip/UsePropertyDialog/";

@@ -2,7 +2,7 @@ using Dranovex.CalvoRo;
 using UnityEngine;
 using Xunit;
 
-// Jobs 6 and 7: settings, and the ranking and challenge pages.
+// Settings, and the ranking and challenge pages.
 public class SettingsTests
 {
     const string Setting = "UI/Setting/";

@@ -2,7 +2,7 @@ using System.Globalization;
 using UnityEngine;
 using Xunit;
 
-// Job 1: first start, later start, language, colour theme, home screen.
+// First start, later start, language, colour theme, home screen.
 public class StartTests
 {
     const string Home = "UI/Home/UI1/";

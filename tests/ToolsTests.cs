@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Job 26: the tools the game's jobs rest on.
+// The tools the game rests on.
 public class ToolsTests
 {
     [Fact]
