@@ -20,8 +20,7 @@ public static class Handel
     /// </summary>
     public static byte[] GetBytes(this Transform trf)
     {
-        byte[] data = null;
-        data = GetBytes(trf.localPosition);
+        byte[] data = GetBytes(trf.localPosition);
         data = Tools._ArrayJoint(data, System.BitConverter.GetBytes(trf.localRotation.eulerAngles.z));
         data = Tools._ArrayJoint(data, GetBytes(trf.localScale));
         return data;

@@ -35,7 +35,7 @@ public class RoundCircleItem : MonoBehaviour
 
 	public string _Select()
 	{
-		_lock.gameObject.SetActive(false);
+		_lock.SetActive(false);
 		_data._anim.gameObject.SetActive(true);
 		_data._anim.Play("吃东西");
 		// A locked role still shows its animator when selected but gets the lock text instead of
@@ -53,7 +53,7 @@ public class RoundCircleItem : MonoBehaviour
 	{
 		_data._anim.Play("Init");
 		_data._anim.gameObject.SetActive(_data.isUnlocked);
-		_lock.gameObject.SetActive(!_data.isUnlocked);
+		_lock.SetActive(!_data.isUnlocked);
 	}
 
 	public void _Hide()

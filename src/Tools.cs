@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using UnityEngine;
-using System.Runtime.InteropServices;
 
 public class Tools
 {
@@ -11,7 +10,7 @@ public class Tools
     /// LEFTBOTTOM input is shifted to the centre first. On a 640×1136 screen, (640,1136) becomes
     /// (3.2,5.68).
     /// </summary>
-    static public Vector2 Screen2Game(Vector2 screen, [Optional, DefaultParameterValue(ScreenPosType.LEFTBOTTOM)] ScreenPosType posType) {
+    static public Vector2 Screen2Game(Vector2 screen, ScreenPosType posType = ScreenPosType.LEFTBOTTOM) {
         switch (posType)
         {
             case ScreenPosType.CENTER:

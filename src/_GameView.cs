@@ -27,7 +27,7 @@ public class _GameView : _View {
         _OnShow += () => {
             _txt_Score.transform.localScale = Vector3.one;
         };
-        _txt_ScoreBG = Handel.GetComponentInChild<Text>(_trf, "UI1/冲刺道具/分数"); ;
+        _txt_ScoreBG = Handel.GetComponentInChild<Text>(_trf, "UI1/冲刺道具/分数");
         _btn_Pause = Handel.GetComponentInChild<Button>(_trf, "UI1/_btn_Pause");
     }
     Animator _levelBGAnim;

@@ -533,7 +533,7 @@ public class _Home : _State
         _view._btn_Dialog.onClick.RemoveAllListeners();
         _view._panel_Dialog.localScale = Vector3.zero;
 
-        Action<MyUserBriefInfo> act = new Action<MyUserBriefInfo>(info =>
+        Action<MyUserBriefInfo> act = info =>
         {
             bool ranking = false;
             bool challenge = false;
@@ -610,7 +610,7 @@ public class _Home : _State
             // Normal.
             _view._anim_Ranking.Play(ranking ? "提示" : "Normal");
             _view._anim_Challenge.Play(challenge ? "提示" : "Normal");
-        });
+        };
 
         // With no user type, fixed default info is used, so the guide still resolves without a
         // server call.

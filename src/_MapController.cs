@@ -148,11 +148,9 @@ public class _MapController {
     /// </summary>
     static GameObject _ReadBytes(BinaryReader br, Transform parent) {
 
-        GameObject go = null;
-
         var type = (_MapComponentType)br.ReadUInt16();
 
-        go = _ObjectPool.Get("MapComponent/" + type);
+        GameObject go = _ObjectPool.Get("MapComponent/" + type);
 
         go.transform.SetParent(parent);
 

@@ -177,7 +177,7 @@ public partial class _Normal : _State
     {
         // This handler is registered once at construction and stays for the object's lifetime, so
         // it can fire while a game is running.
-        CalvoRoHandle.onDefaultPageInvitedChallenge += new Action<InviteChallengeInfo>(info =>
+        CalvoRoHandle.onDefaultPageInvitedChallenge += info =>
         {
             _Tip._Instance._HideAllTip();
             _SwitchState(_home);
@@ -186,7 +186,7 @@ public partial class _Normal : _State
             // Shown and hidden in the same frame, so the mask only covers work done synchronously
             // by _CA_StartGame.
             _Mask._Instance._Hide();
-        });
+        };
     }
     public void _DefaultRanking_InviteChallenge()//在CA端开始游戏，继续挑战用户的成绩
     {
@@ -218,14 +218,14 @@ public partial class _Normal : _State
     #region DefalutChallenge
     void _CreateDefalutChallenge()
     {
-        CalvoRoHandle.onDefaultPageAcceptChallenge += new Action<AcceptChallengeInfo>(info =>
+        CalvoRoHandle.onDefaultPageAcceptChallenge += info =>
         {
             _Tip._Instance._HideAllTip();
             _SwitchState(_home);
             _Mask._Instance._Show();
             _DefaultChallenge_AcceptChallenge();
             _Mask._Instance._Hide();
-        });
+        };
     }
 
     public void _DefaultChallenge_AcceptChallenge()//在CA端开始游戏，继续挑战用户的成绩

@@ -64,7 +64,6 @@ public class _ObjectPool : MonoBehaviour
         {
             GameObject go = Resources.Load(type) as GameObject;
             _Instance.prefab.Add(type, go);
-            go = null;
         }
         return _Instance.prefab[type];
 

@@ -120,7 +120,7 @@ public class _Player {
 
 
 
-		_tailParticle.gameObject.SetActive(false);
+		_tailParticle.SetActive(false);
 
 
 		// Small balls play a different death animation.
@@ -151,7 +151,7 @@ public class _Player {
 
 
 	public void _BuyBack() {
-		_tailParticle.gameObject.SetActive(true);
+		_tailParticle.SetActive(true);
 		_bodyAnim.Play("待机");
 	}
 	#endregion

@@ -103,7 +103,7 @@ public class _Role : _State
             // Slides the choose button in from the right; _ChooseRole slides it back out to
             // +127.7998. DOKill first so a pending slide cannot fight this one.
             _rtf_Choose.DOAnchorPosX(-127.7998f, 0.5f, false)
-            .SetEase(Ease.OutQuad); ;
+            .SetEase(Ease.OutQuad);
         };
         _OnStart += () =>
         {
@@ -251,7 +251,7 @@ public class _Role : _State
     {
         _rtf_Choose.DOKill();
         _rtf_Choose.DOAnchorPosX(127.7998f, 0.5f, false)
-        .SetEase(Ease.OutQuad); ;
+        .SetEase(Ease.OutQuad);
         if (_Main._Instance._roleCtrl._roles[_list_role._nowRoleIndex].isUnlocked)
         {
             PlayerPrefs.SetInt("prefRoleNowIndex", _list_role._nowRoleIndex);

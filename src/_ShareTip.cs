@@ -107,7 +107,7 @@ public sealed class _ShareTip
             panel.transform.SetParent(_shareCanvas.transform, false);
             panel.transform.localScale = Vector3.one;
             (panel.transform as RectTransform).anchoredPosition3D = Vector3.zero;
-            panel.gameObject.SetActive(true);
+            panel.SetActive(true);
 
             _Main.Do(Dranovex.Tools.CanvasToTexture(_shareCanvas, (Texture2D texture) =>
             {

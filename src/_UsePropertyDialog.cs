@@ -16,8 +16,8 @@ public class _UsePropertyDialog : _GameDialog
 	protected override void _CreateView(string root, string path)
 	{
 		base._CreateView(root, path);
-		this._txt_Num = Handel.GetComponentInChild<Text>(this._trf, "Content/Num");
-		this._img_Icon = Handel.GetComponentInChild<Image>(this._trf, "Content/Icon");
+		_txt_Num = Handel.GetComponentInChild<Text>(_trf, "Content/Num");
+		_img_Icon = Handel.GetComponentInChild<Image>(_trf, "Content/Icon");
 	}
 	/// <param name="remain">剩余数量</param>
 	public void _Set(PropertyType type, int remain, Action onPositive, bool hideOnPositive, Action onNegative, bool hideOnNegative = true)

@@ -4,7 +4,7 @@ using System.IO;
 
 namespace TransformChange {
     public abstract class _CycleChangeFloat : _CycleChange<float> {
-        public _CycleChangeFloat._Datafloat[] _运动列表;
+        public _Datafloat[] _运动列表;
         public override byte[] _GetBytes() {
             byte[] newBytes = base._GetBytes();
             // The count is stored as a short, so _ReadBytes must read it back with ReadInt16 at

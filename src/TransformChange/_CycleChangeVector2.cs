@@ -4,7 +4,7 @@ using System.IO;
 
 namespace TransformChange {
     public abstract class _CycleChangeVector2 : _CycleChange<Vector2> {
-        public _CycleChangeVector2._DataVector2[] _运动列表;
+        public _DataVector2[] _运动列表;
         public override byte[] _GetBytes() {
             byte[] newBytes = base._GetBytes();
             // The element count is written as a 16-bit value, so a list longer than 32767 entries
