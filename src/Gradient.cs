@@ -40,13 +40,13 @@ public class Gradient : BaseMeshEffect
 		float 横 = 右方 - 左方;
 		for (int i = 0; i < count; i++)
 		{
-			UIVertex temp = vertexList[i];
+			UIVertex vertex = vertexList[i];
 			// Factor = bottom-to-top term (1 at bottom) times 横竖比 plus left-to-right term (1 at
 			// right) times the rest. With 横竖比 0.5, bottom-right gives 1 (toColor), top-left 0,
 			// bottom-left 0.5.
-			Color32 newColor = Color32.Lerp(fromColor, toColor, (1-(temp.position.y - 下方) / 纵)* 横竖比 + (temp.position.x - 左方) / 横 * (1 - 横竖比));
-			temp.color = newColor;
-			vh.SetUIVertex(temp, i);
+			Color32 newColor = Color32.Lerp(fromColor, toColor, (1-(vertex.position.y - 下方) / 纵)* 横竖比 + (vertex.position.x - 左方) / 横 * (1 - 横竖比));
+			vertex.color = newColor;
+			vh.SetUIVertex(vertex, i);
 		}
 	}
 

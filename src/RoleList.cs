@@ -232,12 +232,12 @@ public class RoleList : RoundCircleList
 		float 匀速时间 = (gap - 0.5f * (最大速度 * 加速时间 + 最大速度 * 减速时间 + 最后速度 * 减速时间)) / 最大速度;
 		float time = 0f;
 		float v = 0f;
-		float vvv = 0f;
+		float 目标速度 = 0f;
 		float a = 最大速度 * _stepValue / 加速时间;
 		float targetIndex = _NowIndex;
 
-		vvv = 最大速度 * _stepValue;
-		while (v < vvv)
+		目标速度 = 最大速度 * _stepValue;
+		while (v < 目标速度)
 		{
 			yield return null;
 			v += a * Time.deltaTime;
@@ -263,8 +263,8 @@ public class RoleList : RoundCircleList
 		AddAngle((targetIndex - _NowIndex) * _stepValue);
 
 		a = (最大速度 - 最后速度) * _stepValue / 减速时间;
-		vvv = 最后速度 * _stepValue;
-		while (v > vvv)
+		目标速度 = 最后速度 * _stepValue;
+		while (v > 目标速度)
 		{
 			yield return null;
 			v -= a * Time.deltaTime;

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 public class _AnimBtn : Button
 {
     private Animator _anim;
-    protected UnityEngine.EventSystems.PointerEventData temp;
+    protected UnityEngine.EventSystems.PointerEventData _eventData;
     protected override void Awake()
     {
         _anim = GetComponent<Animator>();
@@ -19,7 +19,7 @@ public class _AnimBtn : Button
     public override void OnPointerClick(UnityEngine.EventSystems.PointerEventData eventData)
     {
         _AudioHandle._Instance._Click();
-        temp = eventData;
+        _eventData = eventData;
         // The input mask blocks other touches until _AnimOver hides it.
         _anim.SetTrigger("Pressed");
         _Mask._Instance._Show();
@@ -27,7 +27,7 @@ public class _AnimBtn : Button
     public void _AnimOver()
     {
         // Replays the stored event so listeners fire only after the animation.
-        base.OnPointerClick(temp);
+        base.OnPointerClick(_eventData);
         _Mask._Instance._Hide();
     }
 }

@@ -61,15 +61,15 @@ public class _Home : _State
         // AD_Interval of 0 would make the modulo in _ShowAD divide by zero.
         _Main._Instance.WaitThenDo(1, () =>
         {
-            string value = Obberel.AppLogger.getOnlineConfig("OutAD_Probability", string.Empty);
-            string value2 = Obberel.AppLogger.getOnlineConfig("AD_Interval", string.Empty);
-            if (!string.IsNullOrEmpty(value))
+            string probability = Obberel.AppLogger.getOnlineConfig("OutAD_Probability", string.Empty);
+            string interval = Obberel.AppLogger.getOnlineConfig("AD_Interval", string.Empty);
+            if (!string.IsNullOrEmpty(probability))
             {
-                OutAD_Probability = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
+                OutAD_Probability = float.Parse(probability, System.Globalization.CultureInfo.InvariantCulture);
             }
-            if (!string.IsNullOrEmpty(value2))
+            if (!string.IsNullOrEmpty(interval))
             {
-                AD_Interval = int.Parse(value2);
+                AD_Interval = int.Parse(interval);
             }
         });
     }

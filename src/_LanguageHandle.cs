@@ -76,10 +76,10 @@ public class _LanguageHandle : MonoBehaviour
         }
         // The other language's sprites are dropped so that only one set stays referenced.
         Sprite[] 
-            ss = _type == SystemLanguage.Chinese ? 英文 : 中文;
-        for (int i = 0; i < ss.Length; i++)
+            otherSprites = _type == SystemLanguage.Chinese ? 英文 : 中文;
+        for (int i = 0; i < otherSprites.Length; i++)
         {
-            ss[i] = null;
+            otherSprites[i] = null;
         }
         中文 = null;
         英文 = null;

@@ -54,7 +54,7 @@ public class _MapController {
         float top = _CreateMap(5.7f);
         float bottom = top;
 
-        float temp = 0;
+        float step = 0;
 
         while (true) {
             yield return null;
@@ -70,11 +70,11 @@ public class _MapController {
 
             // Everything scrolls down by speed * deltaTime; at speed 2 and 60 fps that is about
             // 0.033 units per frame.
-            temp = _Config._Instance._地图移动速度 * Time.deltaTime;
+            step = _Config._Instance._地图移动速度 * Time.deltaTime;
 
-            _pool.Translate(temp * Vector2.down);
-            top -= temp;
-            bottom -= temp;
+            _pool.Translate(step * Vector2.down);
+            top -= step;
+            bottom -= step;
         }
     }
     float _CreateMap(float top) {

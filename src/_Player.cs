@@ -226,11 +226,11 @@ public class _Player {
 		_energyQueue += num;
 	}
 	float _IncreaseEnergy() {
-		float temp = _Config._Instance._扩增速率 * Time.deltaTime;
+		float growth = _Config._Instance._扩增速率 * Time.deltaTime;
 		// At most rate * deltaTime per frame, and never more than what is queued.
-		temp = temp < _energyQueue ? temp : _energyQueue;
-		_energyQueue -= temp;
-		return temp;
+		growth = growth < _energyQueue ? growth : _energyQueue;
+		_energyQueue -= growth;
+		return growth;
 	}
 
 	IEnumerator _routine_Recover;

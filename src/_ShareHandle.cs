@@ -108,8 +108,8 @@ public class _ShareHandle
 		to.rectTransform.localScale = from.localScale;
 		to.rectTransform.localRotation = from.localRotation;
 
-		SpriteRenderer sf = from.GetComponent<SpriteRenderer>();
-		if (sf == null)
+		SpriteRenderer spRender = from.GetComponent<SpriteRenderer>();
+		if (spRender == null)
 		{
 			// A node without a SpriteRenderer still gets an Image so its children keep their
 			// transform hierarchy, but it draws nothing.
@@ -118,8 +118,8 @@ public class _ShareHandle
 		else
 		{
 			to.enabled = true;
-			to.sprite = sf.sprite;
-			to.color = sf.color;
+			to.sprite = spRender.sprite;
+			to.color = spRender.color;
 			to.SetNativeSize();
 		}
 		for (int i = 0; i < from.childCount; i++)
@@ -127,9 +127,9 @@ public class _ShareHandle
 			// Pooled images may come back with an earlier sprite, colour or disabled state; _Copy
 			// sets each one's enabled state, and its sprite and colour where the node has a
 			// SpriteRenderer.
-			Image ni = _ObjectPool._Get<Image>("UI/Image");
-			ni.transform.SetParent(to.transform, false);
-			_Copy(from.GetChild(i), ni);
+			Image child = _ObjectPool._Get<Image>("UI/Image");
+			child.transform.SetParent(to.transform, false);
+			_Copy(from.GetChild(i), child);
 		}
 	}
 

@@ -165,9 +165,9 @@ public sealed class _ShareTip
         for (int i = 0; i < from.childCount; i++)
         {
             // A pooled Image is made for each child, and the hierarchy is copied depth-first.
-            var temp = _ObjectPool._Get<Image>("UI/Image");
-            temp.transform.SetParent(to.transform, false);
-            _Copy(from.GetChild(i), temp);
+            var child = _ObjectPool._Get<Image>("UI/Image");
+            child.transform.SetParent(to.transform, false);
+            _Copy(from.GetChild(i), child);
         }
     }
 }
