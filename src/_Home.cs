@@ -1,4 +1,4 @@
-// // 具有挑战赛的新主页
+// 具有挑战赛的新主页
 
 using DG.Tweening;
 using Dranovex.ADSDK;
